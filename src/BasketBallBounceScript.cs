@@ -13,7 +13,7 @@ public class BasketBallBounceScript : MonoBehaviour
 
     /// <summary>
     /// Each threshold that is reached adds 1, so the index goes from 0 to 6. For example, a squared
-    /// speed of 12 gives 3. The ball therefore needs at least seven child AudioSources.
+    /// speed of 12 gives 2. The ball therefore needs at least seven child AudioSources.
     /// </summary>
     private void OnCollisionEnter(Collision collision)
     {

@@ -83,7 +83,10 @@ public class ScriptCache
         foreach (string gameObjectName in savedComponentFileNames.Keys)
         {
             // Announce after Dynamic Objects are done initializing.
-            Singleton<Delegates>.Instance.GameObjectScriptsUpdatedListeners(gameObjectName, componentFileNames[gameObjectName].ToArray(), componentCodes[gameObjectName].ToArray());
+            if (Singleton<Delegates>.Instance.GameObjectScriptsUpdatedListeners != null)
+            {
+                Singleton<Delegates>.Instance.GameObjectScriptsUpdatedListeners(gameObjectName, componentFileNames[gameObjectName].ToArray(), componentCodes[gameObjectName].ToArray());
+            }
         }
     }
 
@@ -165,6 +168,11 @@ public class ScriptCache
             }
         }
 
+        if (!savedComponentFileNames.ContainsKey(gameObjectName))
+        {
+            savedComponentFileNames[gameObjectName] = new List<string>();
+            savedComponentCodes[gameObjectName] = new List<string>();
+        }
         // Indexes past the end of the saved list belong to scripts that have never been saved, so
         // they are appended instead of overwritten. This relies on new scripts only ever being
         // added at the end of the list.
@@ -218,7 +226,7 @@ public class ScriptCache
     private void Delete(string gameObjectName, int index)
     {
         string fileName = string.Empty;
-        int savedCount = savedComponentFileNames[gameObjectName].Count;
+        int savedCount = savedComponentFileNames.ContainsKey(gameObjectName) ? savedComponentFileNames[gameObjectName].Count : -1;
         if (index < savedCount)
         {
             fileName = savedComponentFileNames[gameObjectName][index];
