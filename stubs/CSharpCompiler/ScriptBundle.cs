@@ -126,13 +126,8 @@ namespace CSharpCompiler
     /// <summary>
     /// A TextWriter whose lines go to Debug.Log.
     /// </summary>
-    public class UnityLogTextWriter : TextWriter
+    public class UnityLogTextWriter : StringWriter
     {
-        public override System.Text.Encoding Encoding
-        {
-            get { return System.Text.Encoding.UTF8; }
-        }
-
         public override void WriteLine(string value)
         {
             UnityEngine.Debug.Log(value);
