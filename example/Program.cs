@@ -41,7 +41,7 @@ AudioSource[] bounceSources = scene.ball.GetComponentsInChildren<AudioSource>();
 Console.WriteLine("-- bounce: source " + Array.FindIndex(bounceSources, source => source.isPlaying) + " played");
 foreach (BasketComponentScript basketPart in scene.basket.GetComponentsInChildren<BasketComponentScript>())
 {
-    basketPart.gameObject.SendMessage("OnTriggerEnter", scene.ball.GetComponent<Collider>());
+    basketPart.gameObject.SendMessage("OnTriggerEnter", null);
 }
 scriptManager.StopRunning();
 
