@@ -122,10 +122,16 @@ public class DynamicGameObjectScript : MonoBehaviour
 
     /// <summary>
     /// Reloading first recreates the scripted components, and the transform reset then restores the
-    /// start pose.
+    /// start pose. The engine also sends Reset in the editor, before Awake has set up the bundle, and
+    /// then there is nothing to reset.
     /// </summary>
     public void Reset()
     {
+        if (scriptBundle == null)
+        {
+            return;
+        }
+
         ReloadComponents();
         dynamicGameObjectReset.Reset();
     }

@@ -54,8 +54,17 @@ public class ScriptManager : Singleton<ScriptManager>
         }
     }
 
+    /// <summary>
+    /// The engine also sends Reset in the editor, before Awake has run, and then there is nothing to
+    /// reset.
+    /// </summary>
     public void Reset()
     {
+        if (allDynamicGameObjectScripts == null)
+        {
+            return;
+        }
+
         foreach (DynamicGameObjectScript dynamicGameObjectScript in allDynamicGameObjectScripts)
         {
             dynamicGameObjectScript.Reset();
