@@ -4,12 +4,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class ScriptJobTests : SceneTest
+public class ScriptTests : SceneTest
 {
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void J1_Load_AttachesTheSavedScriptsAtStart(bool loadFromUI)
+    public void Load_AttachesTheSavedScriptsAtStart(bool loadFromUI)
     {
         Build(loadFromUI, true);
 
@@ -19,7 +19,7 @@ public class ScriptJobTests : SceneTest
     }
 
     [Fact]
-    public void J2_Select_AClickSelectsOnlyWhileNotRunning()
+    public void Select_AClickSelectsOnlyWhileNotRunning()
     {
         Build(true);
         List<string> preparedToSave = new List<string>();
@@ -37,7 +37,7 @@ public class ScriptJobTests : SceneTest
     }
 
     [Fact]
-    public void J3_Add_MakesAScriptFromTheTemplateAndRefusesATakenName()
+    public void Add_MakesAScriptFromTheTemplateAndRefusesATakenName()
     {
         Build(true);
 
@@ -57,7 +57,7 @@ public class ScriptJobTests : SceneTest
     }
 
     [Fact]
-    public void J4_Edit_ChangesNameAndCodeAndRecompilesInUIMode()
+    public void Edit_ChangesNameAndCodeAndRecompilesInUIMode()
     {
         Build(true);
         scriptManager.AddNewComponent(scene.ball, "Counter");
@@ -75,7 +75,7 @@ public class ScriptJobTests : SceneTest
     }
 
     [Fact]
-    public void J5_Save_WritesTheFileReplacesARenamedOneAndReloadsInFileMode()
+    public void Save_WritesTheFileReplacesARenamedOneAndReloadsInFileMode()
     {
         Build(false);
         List<string> saved = new List<string>();
@@ -112,7 +112,7 @@ public class ScriptJobTests : SceneTest
     }
 
     [Fact]
-    public void J6_SaveAll_WritesEveryChangedScriptAndRaisesSavedOnceAnObject()
+    public void SaveAll_WritesEveryChangedScriptAndRaisesSavedOnceAnObject()
     {
         Build(true);
         List<string> saved = new List<string>();
@@ -130,7 +130,7 @@ public class ScriptJobTests : SceneTest
     }
 
     [Fact]
-    public void J7_Delete_RemovesASavedFileAndAnUnsavedScriptFromMemoryOnly()
+    public void Delete_RemovesASavedFileAndAnUnsavedScriptFromMemoryOnly()
     {
         Build(true);
         scriptManager.AddNewComponent(scene.ball, "Unsaved");
@@ -147,7 +147,7 @@ public class ScriptJobTests : SceneTest
     }
 
     [Fact]
-    public void J8_Compile_AttachesTheScriptAndShowsItsTextsAndTheCompilersErrors()
+    public void Compile_AttachesTheScriptAndShowsItsTextsAndTheCompilersErrors()
     {
         Build(true);
         scriptManager.AddNewComponent(scene.ball, "Talker");
@@ -166,7 +166,7 @@ public class ScriptJobTests : SceneTest
     }
 
     [Fact]
-    public void J9_RunStop_TheScriptsRunOnlyBetweenStartAndStop()
+    public void RunStop_TheScriptsRunOnlyBetweenStartAndStop()
     {
         Build(true, true);
         DynamicGameObjectSelect select = scene.ball.GetComponent<DynamicGameObjectSelect>();
@@ -186,7 +186,7 @@ public class ScriptJobTests : SceneTest
     }
 
     [Fact]
-    public void J10_RunOnce_NCallsGiveNFrames()
+    public void RunOnce_NCallsGiveNFrames()
     {
         Build(true, true);
 
@@ -201,7 +201,7 @@ public class ScriptJobTests : SceneTest
     }
 
     [Fact]
-    public void J11_Reset_ReloadsTheScriptsAndRestoresThePose()
+    public void Reset_ReloadsTheScriptsAndRestoresThePose()
     {
         Build(true, true);
         MonoBehaviour counter = BallScript("Counter");

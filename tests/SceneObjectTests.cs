@@ -2,12 +2,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class SceneJobTests : SceneTest
+public class SceneObjectTests : SceneTest
 {
     [Fact]
-    public void J12_Edges_FourWallsOnTheOrthographicViewsEdges()
+    public void Edges_FourWallsOnTheOrthographicViewsEdges()
     {
-        scene = new BasketballScene("J12_Edges", true);
+        scene = new BasketballScene("Edges", true);
         scene.edges.preventOverlap = true;
         scene.edges.prioritizeVertical = true;
         scene.edges.leftShown = false;
@@ -34,7 +34,7 @@ public class SceneJobTests : SceneTest
     }
 
     [Fact]
-    public void J13_Bounce_PlaysTheSourceTheSquaredSpeedPicks()
+    public void Bounce_PlaysTheSourceTheSquaredSpeedPicks()
     {
         Build(true);
         Rigidbody body = scene.ball.GetComponent<Rigidbody>();
@@ -50,7 +50,7 @@ public class SceneJobTests : SceneTest
     }
 
     [Fact]
-    public void J14_Basket_ReportedOnceBothPartsAreHitAndAgainAfterAReset()
+    public void Basket_ReportedOnceBothPartsAreHitAndAgainAfterAReset()
     {
         Build(true);
         GameObject strayPart = new GameObject("Stray Part");
@@ -73,7 +73,7 @@ public class SceneJobTests : SceneTest
     }
 
     [Fact]
-    public void J15_Index_WrapsAroundAtBothEnds()
+    public void Index_WrapsAroundAtBothEnds()
     {
         Assert.Equal(3, ArrayHelpers.prevIndex(0, 4));
         Assert.Equal(1, ArrayHelpers.prevIndex(2, 4));
