@@ -12,10 +12,9 @@ public static class CameraExtensions
         {
             throw new UnityException(camera.name + " is not an orthographic camera. Orthographic bounds are only valid for orthographic cameras.");
         }
-        float screenAspect = (float)Screen.width / (float)Screen.height;
+        float screenAspect = (float)Screen.width / Screen.height;
         float cameraHeight = camera.orthographicSize * 2;
         float cameraWidth = cameraHeight * screenAspect;
-        Bounds bounds = new Bounds(camera.transform.position, new Vector3(cameraWidth, cameraHeight, 0));
-        return bounds;
+        return new Bounds(camera.transform.position, new Vector3(cameraWidth, cameraHeight, 0));
     }
 }
